@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PlayerSelecterManager : MonoBehaviour {
 
-	[System.NonSerialized] public string selectChar = string.Empty;
+	public string selectChar { get { return MonoSingleton<DataManager>.instance.charInventory.lastUseChar; } set { MonoSingleton<DataManager>.instance.charInventory.lastUseChar = value; } }
 	
 	// Use this for initialization
 	void Start () {

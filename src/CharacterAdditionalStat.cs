@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CharacterAdditionalStat : MonoBehaviour
+{
+	public CharacterStat addStat;
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+// on every character: walks a character that is not the local player to its closest enemy and attacks in reach
+public class EnemyControl : MonoBehaviour
+{
+	public float attackInterval = 1.0f;
+	private PlayerControl pc;
+	private float lastAttackTime;
+	
+	void Awake()
+	{
+		pc = GetComponent<PlayerControl>();
+	}
+	
+	void Update()
+	{
+		if(pc.IsLocalPlayer() || !pc.canControl || pc.isSick || (!GameplayLogic.gameStart && PlayerSpawnManager.list_playerControl == null))
+		{
+			return;
+		}
+		Transform target = LookAtMyEnemy.GetEnemyTarget(pc, LookAtFlag.CLOSET);
+		if(target == null)
+		{
+			pc.DoMoveInput(0, 0);
+			return;
+		}
+		Vector3 dir = target.position - transform.position;
+		dir.y = 0;
+		if(dir.magnitude > pc.attckRadius + 1)
+		{
+			// DoMoveInput takes the camera's axes
+			dir = Quaternion.Euler(0, -Camera.main.transform.root.eulerAngles.y, 0) * dir.normalized;
+			pc.DoMoveInput(dir.x, dir.z);
+		}
+		else
+		{
+			pc.DoMoveInput(0, 0);
+			if(Time.time - lastAttackTime >= attackInterval)
+			{
+				lastAttackTime = Time.time;
+				pc.DoAttackL();
+			}
+		}
+	}
+}

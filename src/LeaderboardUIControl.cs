@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LeaderboardUIControl : MonoBehaviour
+{
+	public void ShowScore()
+	{
+		gameObject.SetActive(true);
+	}
+}
