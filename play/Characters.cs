@@ -112,6 +112,10 @@ public static partial class Scenes
 	static void Prefabs()
 	{
 		GameObject attack = Fx("FX_Attack"), hit = Fx("FX_Hit"), hitHard = Fx("FX_HitHard"), dead = Fx("FX_Dead"), impact = Fx("FX_GroundImpact"), dust = Fx("FX_GroundDust", true);
+		hit.AddComponent<Billboard>();
+		var grow = impact.AddComponent<ScaleOverTime>(); grow.from = Vector3.one * 0.5f; grow.to = Vector3.one * 2; grow.duration = 0.5f;
+		dead.AddComponent<AudioSource>();
+		dead.AddComponent<AudioClipRandom>().list_clip = new[] { new AudioClip { name = "Sfx_explode1" }, new AudioClip { name = "Sfx_explode2" }, new AudioClip { name = "Sfx_explode3" } };
 		Fx("FX_CollectCoin"); Fx("FX_CollectHeal"); Fx("FX_CollectMana");
 		Fx("FX_TaroHit").AddComponent<FollowTarget>();
 

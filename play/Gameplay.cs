@@ -75,6 +75,8 @@ public static partial class Scenes
 		var result = main.AddComponent<ResultMananger>();
 		result.resultArea = Inactive(Obj("ResultArea", null, 0, 0, -30));
 		result.resultPlayerStand = Obj("ResultStand", result.resultArea).transform;
+		var floor = Comp<BoxCollider>("ResultGround", result.resultArea); // the result area's own floor, off the arena
+		floor.gameObject.layer = GroundLayer; floor.size = new Vector3(10, 1, 10); floor.center = new Vector3(0, -0.5f, 0);
 		result.resultUI = Inactive(Obj("ResultUI"));
 		Ui<UILabel>("ResultTitle", result.resultUI).text = "RESULT";
 		result.list_disableObject = new[] { hud };

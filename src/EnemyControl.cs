@@ -6,15 +6,18 @@ public class EnemyControl : MonoBehaviour
 	public float attackInterval = 1.0f;
 	private PlayerControl pc;
 	private float lastAttackTime;
+	private bool isVersus;
 	
 	void Awake()
 	{
 		pc = GetComponent<PlayerControl>();
+		isVersus = FindObjectOfType<PlayerSpawnManager>() != null;
 	}
 	
 	void Update()
 	{
-		if(pc.IsLocalPlayer() || !pc.canControl || pc.isSick || (!GameplayLogic.gameStart && PlayerSpawnManager.list_playerControl == null))
+		// a remote copy follows its owner; a gameplay enemy waits for the game (versus has no game start)
+		if(pc.IsLocalPlayer() || !pc.photonView.isMine || !pc.canControl || pc.isSick || (!GameplayLogic.gameStart && !isVersus))
 		{
 			return;
 		}

@@ -9,6 +9,11 @@ public class LightningBall : MonoBehaviour
 	public void StartMove()
 	{
 		isMove = true;
+		// a player it already touches gets no new OnTriggerEnter: hit it now
+		foreach(Collider c in Physics.OverlapSphere(transform.position, GetComponent<Collider>().bounds.extents.x))
+		{
+			OnTriggerEnter(c);
+		}
 	}
 	
 	void Update()

@@ -31,7 +31,7 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour
 		}
 		else if(m_instance != this)
 		{
-			Destroy(this);
+			Destroy(gameObject);
 		}
 	}
 }

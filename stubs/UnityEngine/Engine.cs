@@ -24,7 +24,7 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (var g in objects.ToList()) g.destroyed = true;
+			foreach (var g in objects.ToList()) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
 			foreach (var p in prefabs.Values) Kill(p);
 			objects.Clear(); routines.Clear(); ticks.Clear(); prefabs.Clear(); keys.Clear(); lastKeys.Clear(); log.Clear(); guiBoxes.Clear();
 			Physics.ignored.Clear(); Physics.touching.Clear(); Physics.ignoredLayers.Clear();
@@ -107,7 +107,12 @@ namespace UnityEngine
 			}
 			foreach (var t in ticks.ToList()) if (!t()) ticks.Remove(t);
 			foreach (var a in All<Animator>()) if (a._enabled && !a.destroyed) { a.Tick(Time.deltaTime); Call(a.gameObject, "OnAnimatorMove", new object[0], false); }
-			foreach (var b in All<MonoBehaviour>()) if (b._enabled && !b.destroyed) Invoke(b, "FixedUpdate", new object[0]);
+			foreach (var b in All<MonoBehaviour>()) if (b._enabled && !b.destroyed)
+			{
+				// Start comes before a behaviour's first FixedUpdate and physics step, as in Unity (objects made since this frame's Update)
+				if (!b.started) { b.started = true; if (Invoke(b, "Start", new object[0]) is IEnumerator e) b.StartCoroutine(e); }
+				Invoke(b, "FixedUpdate", new object[0]);
+			}
 			Physics.Simulate(Time.deltaTime);
 			guiBoxes.Clear();
 			foreach (var b in All<MonoBehaviour>()) if (b._enabled && !b.destroyed) Invoke(b, "OnGUI", new object[0]);

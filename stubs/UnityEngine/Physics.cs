@@ -71,8 +71,8 @@ namespace UnityEngine
 		public static void IgnoreCollision(Collider a, Collider b, bool ignore = true) { if (ignore) ignored.Add((a, b)); else { ignored.Remove((a, b)); ignored.Remove((b, a)); } }
 		public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { if (ignore) ignoredLayers.Add((a, b)); else ignoredLayers.Remove((a, b)); }
 
-		static bool Overlap(Collider a, Collider b) => b is SphereCollider ? b.Touches(a.bounds.center, a is SphereCollider ? a.bounds.extents.x : 0) && (a is SphereCollider || a.Touches(b.bounds.center, b.bounds.extents.x))
-			: a is SphereCollider ? a.Touches(b.bounds.center, 0) || b.Touches(a.bounds.center, a.bounds.extents.x) : Boxes(a.bounds, b.bounds);
+		static bool Overlap(Collider a, Collider b) => b is SphereCollider ? a.Touches(b.bounds.center, b.bounds.extents.x)
+			: a is SphereCollider ? b.Touches(a.bounds.center, a.bounds.extents.x) : Boxes(a.bounds, b.bounds);
 		static bool Boxes(Bounds a, Bounds b) => a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.y <= b.max.y && a.max.y >= b.min.y && a.min.z <= b.max.z && a.max.z >= b.min.z;
 
 		public static Collider[] OverlapSphere(Vector3 p, float radius, int layerMask = AllLayers) =>
