@@ -25,10 +25,10 @@ public class SpecialFx
 		instance = Object.Instantiate(fxObject, spawnTarget.position, spawnTarget.rotation) as GameObject;
 		fxObject.SetActive(active);
 		BaseSkill skill = instance.GetComponent<BaseSkill>();
-		instance.SetActive(active);
 		if(owner != null && skill != null)
 		{
 			skill.myControl = owner.GetComponent<PlayerControl>();
 		}
+		instance.SetActive(active);
 	}
 }
