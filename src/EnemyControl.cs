@@ -3,7 +3,7 @@ using UnityEngine;
 // on every character: walks a character that is not the local player to its closest enemy and attacks in reach
 public class EnemyControl : MonoBehaviour
 {
-	public float attackInterval = 1.0f;
+	public float attackInterval = 2.0f;
 	private PlayerControl pc;
 	private float lastAttackTime;
 	private bool isVersus;

@@ -7,8 +7,6 @@ using Xunit;
 // Jobs 10-13 and 18-24: the gameplay and versus scenes, played through play's commands.
 public class GameplayTests
 {
-	readonly Xunit.Abstractions.ITestOutputHelper o;
-	public GameplayTests(Xunit.Abstractions.ITestOutputHelper o) { this.o = o; }
 	static PlayerControl Hero => GameManager.localPlayer.GetComponent<PlayerControl>();
 	static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
 	static bool Shown(string name) => GameObject.Find(name) != null;
@@ -152,9 +150,7 @@ public class GameplayTests
 		Assert.Equal("0 1 0 1", string.Join(" ", sprites.Select(x => x.spriteName)));
 		var (b, e) = (Host.Player("BALTON"), Host.Player("ELECKING"));
 		Assert.True(!Resting(b) && Resting(e) && b.team == 0 && e.team == 0);
-		o.WriteLine(Play.Look());
 		Play.Wait(60);
-		o.WriteLine(Play.Look());
 		Assert.False(Resting(e));
 		Assert.False(Host.Logged("Sfx_wave_clear"));
 		Kill(b); Kill(e); Play.Wait(1);
@@ -197,23 +193,148 @@ public class GameplayTests
 		Put(f, 1.6f, 180); f.Hp = 1;
 		Play.Command("key J 1"); Play.Wait(25);
 		Assert.True(f.isDie);
-		o.WriteLine(Play.Look() + score.collectGold + " " + string.Join("\n", Engine.log));
 		Assert.Equal((77 + 33 * score.collectGold).ToString(), GameObject.Find("Score").GetComponent<UILabel>().text);
 		Play.Wait(120);
 		Assert.InRange(Drops("Coin", "Coin"), 7, 8);
 		Assert.Equal((2, 1), (Drops("Health", "Heal"), Drops("Mana", "Mana")));
 		int gold = score.collectGold, points = int.Parse(GameObject.Find("Score").GetComponent<UILabel>().text);
 		h.Hp = 5; h.Mp = 5;
-		foreach (var orb in new[] { "Coin(Clone)", "Health(Clone)", "Mana(Clone)" }) GameObject.Find(orb).transform.position = h.transform.position + Vector3.up;
+		var orbs = new[] { "Coin", "Health", "Mana" }.Select(n => Object.Instantiate(Engine.prefabs[n], h.transform.position + Vector3.up, Quaternion.identity)).ToArray();
 		Play.Wait(2);
+		Assert.All(orbs, orb => Assert.True(orb == null));
 		Assert.Equal(gold + 1, score.collectGold);
 		Assert.Equal((gold + 1).ToString(), GameObject.Find("CollectGold").GetComponent<UILabel>().text);
 		Assert.Equal((points + 33).ToString(), GameObject.Find("Score").GetComponent<UILabel>().text);
 		Assert.Equal((7f, 7f), (h.Hp, h.Mp));
 		Kill(Host.Player("ELECKING"));
+		h.transform.position = new Vector3(-15, 0, -15); // away from the coins left, for wave 2 to come to
 		Play.Wait(185);
 		Assert.True(Shown("TotalMoney"));
 		Play.Wait(120);
 		Assert.Equal(((gold + 1).ToString(), "0"), (GameObject.Find("TotalGold").GetComponent<UILabel>().text, GameObject.Find("CollectGold").GetComponent<UILabel>().text));
+	}
+
+	[Fact] // job 20, and its respawn delay
+	public void Versus()
+	{
+		Host.Title();
+		Play.Command("load 5_Versus"); Play.Wait(3);
+		var all = Object.FindObjectsOfType<PlayerControl>();
+		var names = Object.FindObjectOfType<PlayerSpawnManager>().list_prefPlayer.Select(n => n + "(Clone)");
+		Assert.Equal(3, all.Select(p => p.name).Intersect(names).Count());
+		Assert.All(all, p => Assert.True(p.team == -1 && !Resting(p)));
+		foreach (var p in all) p.isCantDie = true;
+		all[0].isCantDie = false;
+		all[0].DoSetHp(all[0], 0);
+		Play.Wait(301 + 235);
+		Assert.True(all[0].isDie && Resting(all[0]));
+		for (int i = 0; i < 12 && all[0].isDie; i++) Play.Wait(1);
+		Assert.True(!all[0].isDie && all[0].Hp == 10 && AtSpawnPoint(all[0]));
+	}
+
+	[Fact] // job 21
+	public void Quests()
+	{
+		Host.Gameplay(); Play.Wait(250);
+		var q = Object.FindObjectOfType<QuestManager>();
+		Kill(Host.Player("BALTON")); Kill(Host.Player("ELECKING")); Kill(Hero);
+		Play.Wait(1);
+		Assert.Equal(new[] { "1/2", "1/2", "0/1" }, Engine.guiBoxes);
+		Assert.False(q.AllQuestClear());
+		Play.Wait(280);
+		foreach (var p in Object.FindObjectsOfType<PlayerControl>()) if (p.team == 1) Kill(p);
+		Play.Wait(1);
+		Assert.Equal(new[] { "2/2", "2/2", "1/1" }, Engine.guiBoxes);
+		Assert.True(q.AllQuestClear());
+	}
+
+	[Fact] // job 22; a versus played before leaves the enemies still at the result
+	public void Result()
+	{
+		Host.Title();
+		Play.Command("load 5_Versus"); Play.Wait(3);
+		Play.Command("load 4_Gameplay"); Play.Wait(250);
+		var (h, b) = (Hero, Host.Player("BALTON"));
+		h.DoSetHp(b, 0);
+		Play.Wait(295);
+		Assert.False(Shown("ResultUI"));
+		Play.Wait(10);
+		Assert.False(GameplayLogic.gameStart || Shown("HUD"));
+		Assert.True(Shown("ResultArea") && Shown("ResultUI") && h.Hp == 10);
+		Assert.Contains("label ResultTitle: RESULT", Play.Look());
+		var at = b.transform.position;
+		Play.Wait(60);
+		Assert.True(Vector3.Distance(GameObject.Find("ResultStand").transform.position, h.transform.position) < 0.2f);
+		Assert.Equal("Base Layer.Idle", h.animator.stateName);
+		Assert.True(Vector3.Distance(at, b.transform.position) < 0.1f);
+	}
+
+	[Fact] // job 23
+	public void SceneParts()
+	{
+		Application.targetFrameRate = -1;
+		var (h, f) = Duel();
+		Assert.Equal(60, Application.targetFrameRate);
+		var bound = Camera.main.GetComponent<CameraBound>();
+		Assert.Equal(new Vector3(20, 1, -20), bound.GetNewPosInBound(new Vector3(30, 1, -25)));
+		Assert.Equal(new Vector3(-20, 1, 20), bound.GetNewPosInBound(new Vector3(-21, 1, 22)));
+		Assert.Equal(new Vector3(3, 1, 4), bound.GetNewPosInBound(new Vector3(3, 1, 4)));
+		var sky = GameObject.Find("Sky").GetComponent<Renderer>().sharedMaterial;
+		var x = sky.mainTextureOffset.x;
+		Play.Wait(60);
+		Assert.Equal(x + 0.05f, sky.mainTextureOffset.x, 3);
+		f.Hp = 1;
+		Play.Command("key J 1"); Play.Wait(30);
+		var fx = GameObject.Find("FX_Hit(Clone)").transform;
+		Assert.True(Vector3.Dot(fx.forward, (Camera.main.transform.position - fx.position).normalized) > 0.999f);
+		Play.Wait(125);
+		Assert.Contains(Engine.log, l => l.StartsWith("AudioSource: play Sfx_explode"));
+		h.transform.position = new Vector3(0, 5, 0);
+		for (int i = 0; i < 120 && !Shown("FX_GroundImpact(Clone)"); i++) Play.Wait(1);
+		var impact = GameObject.Find("FX_GroundImpact(Clone)").transform;
+		Assert.True(impact.localScale.x < 1);
+		Play.Wait(30);
+		Assert.Equal(2, impact.localScale.x);
+		Play.Command("load 5_Versus");
+		var crate = GameObject.Find("Crate");
+		Play.Wait(10);
+		Assert.Equal(0, crate.transform.position.x, 3);
+		Play.Command("key Space 1"); Play.Wait(10);
+		Assert.True(crate.transform.position.x > 1);
+	}
+
+	[Fact] // SpawnPointManager never gives the last point again, and gives every point
+	public void SpawnPointNotRepeated()
+	{
+		Host.Gameplay();
+		var seen = new List<Transform> { SpawnPointManager.GetSpawnPoint() };
+		for (int i = 0; i < 100; i++) seen.Add(SpawnPointManager.GetSpawnPoint());
+		Assert.DoesNotContain(seen.Zip(seen.Skip(1)), p => p.First == p.Second);
+		Assert.Equal(4, seen.Distinct().Count());
+	}
+
+	[Fact] // job 24: PlayerControl and PrototypeSyncPosition write where they are; a remote copy eases toward what it reads
+	public void NetworkSync()
+	{
+		var (h, f) = Duel();
+		var ball = (GameObject)Object.Instantiate(Engine.prefabs["Skill_RingPrisonProjectile"], new Vector3(50, 5, 50), Quaternion.identity);
+		var copy = (GameObject)Object.Instantiate(Engine.prefabs["BALTON"], new Vector3(-5, 0, -5), Quaternion.identity);
+		var remote = (GameObject)Object.Instantiate(Engine.prefabs["Skill_RingPrisonProjectile"], new Vector3(-50, 5, -50), Quaternion.identity);
+		foreach (var go in new[] { copy, remote }) go.GetComponent<PhotonView>().ownerId = 2;
+		object[] Sync(GameObject go, PhotonStream s) { Engine.Call(go, "OnPhotonSerializeView", new object[] { s, new PhotonMessageInfo() }, true); return s.ToArray(); }
+		h.DoMoveInput(0, 1);
+		Assert.Equal(new object[] { h.transform.position, h.transform.rotation, 1f }, Sync(h.gameObject, new PhotonStream(true)));
+		Assert.Equal(new object[] { ball.transform.position, ball.transform.rotation }, Sync(ball, new PhotonStream(true)));
+		Vector3 to = new Vector3(5, 0, 5); Quaternion turn = Quaternion.Euler(0, 90, 0);
+		Sync(copy, new PhotonStream(false, new object[] { to, turn, 0.5f }));
+		Sync(remote, new PhotonStream(false, new object[] { to + Vector3.up * 5, turn }));
+		float d = Vector3.Distance(copy.transform.position, to);
+		Play.Wait(1);
+		Assert.InRange(Vector3.Distance(copy.transform.position, to), d * 0.8f, d * 0.99f);
+		Play.Wait(90);
+		Assert.True(Vector3.Distance(copy.transform.position, to) < 0.5f && Vector3.Distance(remote.transform.position, to + Vector3.up * 5) < 0.5f);
+		Assert.True(Vector3.Angle(copy.transform.forward, Vector3.right) < 5 && Vector3.Angle(remote.transform.forward, Vector3.right) < 5);
+		var anim = copy.GetComponent<PlayerControl>().animator;
+		Assert.Equal(("Base Layer.Run", 0.5f), (anim.stateName, anim.GetFloat("Speed")));
 	}
 }
