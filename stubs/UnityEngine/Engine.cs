@@ -92,12 +92,7 @@ namespace UnityEngine
 			foreach (var b in All<MonoBehaviour>())
 			{
 				if (b.destroyed || !b._enabled || !b.gameObject.activeInHierarchy) continue;
-				if (!b.started)
-				{
-					b.started = true;
-					var r = Invoke(b, "Start", new object[0]);
-					if (r is IEnumerator e) b.StartCoroutine(e);
-				}
+				Begin(b);
 				Invoke(b, "Update", new object[0]);
 			}
 			foreach (var c in routines.ToList())
@@ -110,7 +105,7 @@ namespace UnityEngine
 			foreach (var b in All<MonoBehaviour>()) if (b._enabled && !b.destroyed)
 			{
 				// Start comes before a behaviour's first FixedUpdate and physics step, as in Unity (objects made since this frame's Update)
-				if (!b.started) { b.started = true; if (Invoke(b, "Start", new object[0]) is IEnumerator e) b.StartCoroutine(e); }
+				Begin(b);
 				Invoke(b, "FixedUpdate", new object[0]);
 			}
 			Physics.Simulate(Time.deltaTime);
@@ -118,6 +113,14 @@ namespace UnityEngine
 			foreach (var b in All<MonoBehaviour>()) if (b._enabled && !b.destroyed) Invoke(b, "OnGUI", new object[0]);
 			lastKeys = new HashSet<KeyCode>(keys);
 			if (pendingLoad != null) { var s = pendingLoad; pendingLoad = null; Load(s); }
+		}
+
+		// Start, once, before the behaviour's first Update or FixedUpdate; an IEnumerator Start runs as a coroutine.
+		static void Begin(MonoBehaviour b)
+		{
+			if (b.started) return;
+			b.started = true;
+			Call(b.gameObject, "Start", new object[0], false, b);
 		}
 
 		// SendMessage: the named method (private too) on every component of the object that has it.
