@@ -18,11 +18,15 @@ public static class Play
 		}
 	}
 
+	// Any start scene is reached as the game reaches it: the begin scene connects, enters a room and opens the title first.
 	public static void Start(string scene)
 	{
 		Engine.Reset();
 		Scenes.Register();
-		Engine.Load(scene);
+		Engine.Load("1_BeginScene");
+		if (scene == "1_BeginScene") return;
+		for (int i = 0; i < 60 && Engine.scene != "2_Title"; i++) Engine.Step();
+		if (scene != "2_Title") Command("load " + scene);
 	}
 
 	public static void Wait(int frames) { for (int i = 0; i < frames; i++) Engine.Step(); }

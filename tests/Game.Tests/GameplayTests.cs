@@ -232,6 +232,14 @@ public class GameplayTests
 		Assert.True(!all[0].isDie && all[0].Hp == 10 && AtSpawnPoint(all[0]));
 	}
 
+	[Fact] // a start scene given to play is reached through the begin scene's room, where the master client hurts
+	public void StartSceneFightsInTheRoom()
+	{
+		Host.Start("5_Versus"); Play.Wait(600);
+		Assert.Equal("5_Versus", Engine.scene);
+		Assert.Contains(Object.FindObjectsOfType<PlayerControl>(), p => p.Hp < p.MaxHp);
+	}
+
 	[Fact] // job 21
 	public void Quests()
 	{

@@ -17,6 +17,7 @@ static class Host
 		Advertisement.isInitialized = false;
 		Advertisement.initializeCount = 0;
 		PhotonNetwork.player.customProperties.Clear();
+		PhotonNetwork.connected = false; PhotonNetwork.room = null;
 		foreach (var f in typeof(CompleteProject.Purchaser).GetFields(BindingFlags.NonPublic | BindingFlags.Static)) f.SetValue(null, null);
 		Play.Start(scene);
 	}

@@ -25,11 +25,10 @@ public class TitleTests
 	[Fact]
 	public void BeginConnectsAndTitleSendsBackWithoutRoom()
 	{
-		PhotonNetwork.connected = false; PhotonNetwork.room = null;
 		Host.Title();
 		Assert.True(PhotonNetwork.connected && PhotonNetwork.room != null);
 		PhotonNetwork.room = null;
-		Host.Start("2_Title"); Play.Wait(1);
+		Play.Command("load 2_Title"); Play.Wait(1);
 		Assert.Equal("1_BeginScene", Engine.scene);
 		Assert.True(Host.Logged("reload start scene"));
 		Play.Wait(1);
@@ -180,7 +179,7 @@ public class TitleTests
 	{
 		Host.Title();
 		Assert.True(Advertisement.isInitialized);
-		Play.Command("load 2_Title"); Play.Wait(2);
+		Play.Command("load 2_Title"); Play.Wait(1); Play.Wait(2);
 		Assert.Equal(1, Advertisement.initializeCount);
 	}
 
