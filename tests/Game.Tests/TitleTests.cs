@@ -179,7 +179,7 @@ public class TitleTests
 	{
 		Host.Title();
 		Assert.True(Advertisement.isInitialized);
-		Play.Command("load 2_Title"); Play.Wait(1); Play.Wait(2);
+		Play.Command("load 2_Title"); Play.Wait(2);
 		Assert.Equal(1, Advertisement.initializeCount);
 	}
 
