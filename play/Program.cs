@@ -40,8 +40,8 @@ public static class Play
 		{
 			case "wait": Wait(int.Parse(w[1])); break;
 			case "key":
-				var k = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true);
-				Engine.keys.Add(k); Wait(int.Parse(w[2])); Engine.keys.Remove(k);
+				var ks = w[1].Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToList();
+				Engine.keys.UnionWith(ks); Wait(int.Parse(w[2])); Engine.keys.ExceptWith(ks);
 				break;
 			case "send":
 				var go = GameObject.Find(w[1]);

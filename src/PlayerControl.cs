@@ -912,7 +912,7 @@ public class PlayerControl : Photon.MonoBehaviour
 				inputVector.Normalize();
 			}
 			
-			movementDirection = screenMovementRight * h + screenMovementForward * v;
+			movementDirection = screenMovementRight * inputVector.x + screenMovementForward * inputVector.y;
 		}
 		else {
 			movementDirection = Vector3.zero; 
@@ -1248,10 +1248,8 @@ public class PlayerControl : Photon.MonoBehaviour
 	[RPC]
 	void OnSetHp(PlayerControl dealer, float newHp) {
 		
-		if (photonView.isMine) {
-			Hp = newHp;
-			Hp = Mathf.Clamp(Hp, 0, MaxHp);
-		}
+		Hp = newHp;
+		Hp = Mathf.Clamp(Hp, 0, MaxHp);
 		
 		if(PhotonNetwork.isMasterClient && Hp <= 0) {
 			photonView.RPC("OnDie", PhotonTargets.All, dealer);

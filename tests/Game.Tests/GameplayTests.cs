@@ -92,6 +92,17 @@ public class GameplayTests
 		Assert.Equal(flinch, f.animator.stateName.StartsWith("BeHit"));
 	}
 
+	[Fact] // the master keeps the Hp of a fighter that another client owns: hits add up and kill
+	public void HitsOnAnotherClientsFighterAddUp()
+	{
+		var (h, f) = Duel();
+		f.photonView.ownerId = 2; h.charStat.PunchDamage = 6;
+		Play.Command("key J 1"); Play.Wait(60);
+		Assert.Equal(4, f.Hp);
+		Play.Command("key J 1"); Play.Wait(25);
+		Assert.True(f.isDie);
+	}
+
 	[Fact] // job 12, and its timing: dead fx and the rest zone at 2 s, ready to spawn at 5 s
 	public void DeathAndRespawn()
 	{
