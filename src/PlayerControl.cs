@@ -591,8 +591,6 @@ public class PlayerControl : Photon.MonoBehaviour
 					}
 			}
 			
-			BeamAttack btk = GetComponentInChildren<BeamAttack>();
-			
 			if(isAttackFxSpawn == false) {
 				float attackDoDamage = animator.GetFloat("SpecialDoDamage");
 				if(attackDoDamage >= 1.0f) {
@@ -953,8 +951,6 @@ public class PlayerControl : Photon.MonoBehaviour
 				return;
 			}
 			
-			BaseSkill skill = list_specialFx[index].fxObject.GetComponent<BaseSkill>();
-			
 			if(IsSkillReady(index)) { 
 				photonView.RPC("OnSpecial", PhotonTargets.All, index);	
 			}
@@ -1026,7 +1022,6 @@ public class PlayerControl : Photon.MonoBehaviour
 	public void DoCatchedByFather(Transform thrower) {
 		if(photonView.isMine) {
 			Vector3 dirToTarget = (thrower.position - myTransform.position).normalized;
-			float angle = AngleAroundAxis(myTransform.forward, dirToTarget, Vector3.up);
 			
 			photonView.RPC("OnCatchedByFather", PhotonTargets.All, thrower, dirToTarget);
 		}

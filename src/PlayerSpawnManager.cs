@@ -27,7 +27,7 @@ public class PlayerSpawnManager : Photon.MonoBehaviour {
 		int[] list_selectPlayer = AbUtilRand.RandRangeSeq(0, list_prefPlayer.Length - 1, numberOfplayer);
 		foreach(int playerIndex in list_selectPlayer)
 		{
-			GameObject player = PhotonNetwork.InstantiateSceneObject(list_prefPlayer[playerIndex], RestZone.staticTransform.position, Quaternion.identity, 0, null);
+			PhotonNetwork.InstantiateSceneObject(list_prefPlayer[playerIndex], RestZone.staticTransform.position, Quaternion.identity, 0, null);
 		}
 		yield return null;
 		list_playerControl	= new List<PlayerControl>();

@@ -68,7 +68,6 @@ public class ScoreManager : MonoBehaviour {
 	{
 		if(collector == GameManager.localPlayer)
 		{
-			PlayerControl pc = collector.GetComponent<PlayerControl>();
 			collectGold++;
 			if(!isTransferGold)
 			{
