@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 10-13 and 18-24: the gameplay and versus scenes, played through play's commands.
+// The gameplay and versus scenes, played through play's commands.
 public class GameplayTests
 {
 	static PlayerControl Hero => GameManager.localPlayer.GetComponent<PlayerControl>();
@@ -31,7 +31,7 @@ public class GameplayTests
 		return (h, f);
 	}
 
-	[Fact] // job 10
+	[Fact]
 	public void HeroSpawnsAndMoves()
 	{
 		Host.Title();
@@ -57,7 +57,7 @@ public class GameplayTests
 		Assert.True(Vector3.Distance(h.transform.position, p) > 1);
 	}
 
-	[Theory] // job 11: each attack takes its damage from the hero's stat, knocks down as it should and shows its hit fx
+	[Theory] // each attack takes its damage from the hero's stat, knocks down as it should and shows its hit fx
 	[InlineData("key J 1", 1.5f, "BeHit.Hit1", "FX_Hit")]
 	[InlineData("key K 1", 2.5f, "BeHit.Poped", "FX_HitHard")]
 	[InlineData("key L 60", 3.5f, "BeHit.Poped", "FX_HitHard")]
@@ -103,7 +103,7 @@ public class GameplayTests
 		Assert.True(f.isDie);
 	}
 
-	[Fact] // job 12, and its timing: dead fx and the rest zone at 2 s, ready to spawn at 5 s
+	[Fact] // dead fx and the rest zone at 2 s, ready to spawn at 5 s
 	public void DeathAndRespawn()
 	{
 		var (h, f) = Duel();
@@ -129,7 +129,7 @@ public class GameplayTests
 		Assert.True(AtSpawnPoint(f) && f.canControl);
 	}
 
-	[Fact] // job 13
+	[Fact]
 	public void SkillGate()
 	{
 		var (h, f) = Duel();
@@ -151,7 +151,7 @@ public class GameplayTests
 		Assert.Equal((4f, "Base Layer.Idle"), (h.Mp, h.animator.stateName));
 	}
 
-	[Fact] // job 18
+	[Fact]
 	public void Waves()
 	{
 		Host.Title();
@@ -190,7 +190,7 @@ public class GameplayTests
 		}
 	}
 
-	[Fact] // job 19
+	[Fact]
 	public void ScoreAndOrbs()
 	{
 		var (h, f) = Duel();
@@ -225,7 +225,7 @@ public class GameplayTests
 		Assert.Equal(((gold + 1).ToString(), "0"), (GameObject.Find("TotalGold").GetComponent<UILabel>().text, GameObject.Find("CollectGold").GetComponent<UILabel>().text));
 	}
 
-	[Fact] // job 20, and its respawn delay
+	[Fact] // fighters respawn after the delay
 	public void Versus()
 	{
 		Host.Title();
@@ -251,7 +251,7 @@ public class GameplayTests
 		Assert.Contains(Object.FindObjectsOfType<PlayerControl>(), p => p.Hp < p.MaxHp);
 	}
 
-	[Fact] // job 21
+	[Fact]
 	public void Quests()
 	{
 		Host.Gameplay(); Play.Wait(250);
@@ -267,7 +267,7 @@ public class GameplayTests
 		Assert.True(q.AllQuestClear());
 	}
 
-	[Fact] // job 22; a versus played before leaves the enemies still at the result
+	[Fact] // a versus played before leaves the enemies still at the result
 	public void Result()
 	{
 		Host.Title();
@@ -288,7 +288,7 @@ public class GameplayTests
 		Assert.True(Vector3.Distance(at, b.transform.position) < 0.1f);
 	}
 
-	[Fact] // job 23
+	[Fact]
 	public void SceneParts()
 	{
 		Application.targetFrameRate = -1;
@@ -332,7 +332,7 @@ public class GameplayTests
 		Assert.Equal(4, seen.Distinct().Count());
 	}
 
-	[Fact] // job 24: PlayerControl and PrototypeSyncPosition write where they are; a remote copy eases toward what it reads
+	[Fact] // PlayerControl and PrototypeSyncPosition write where they are; a remote copy eases toward what it reads
 	public void NetworkSync()
 	{
 		var (h, f) = Duel();

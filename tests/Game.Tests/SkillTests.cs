@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 14-17: the hero's skill (key U) on the first wave's enemies in play's gameplay scene.
+// The hero's skill (key U) on the first wave's enemies in play's gameplay scene.
 public class SkillTests
 {
 	static PlayerControl hero;

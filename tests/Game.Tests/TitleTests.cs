@@ -3,7 +3,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// Jobs 1-9: the begin scene, the title and the store, as play builds them.
+// The begin scene, the title and the store, as play builds them.
 public class TitleTests
 {
 	// a purchase's requester, as the shop's buy panel would be
