@@ -24,8 +24,7 @@ public class SpawnPointManager : MonoBehaviour
     
     public static Transform GetSpawnPoint()
     {
-        int temp = AbUtilRand.RandRangeAndAvoid(0, list_spawnPoints.Count-1,lastSpawnPoint);
-        lastSpawnPoint = temp;
-        return (list_spawnPoints[temp].transform);
+        lastSpawnPoint = AbUtilRand.RandRangeAndAvoid(0, list_spawnPoints.Count-1,lastSpawnPoint);
+        return list_spawnPoints[lastSpawnPoint].transform;
     }
 }
